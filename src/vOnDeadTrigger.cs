@@ -20,6 +20,15 @@ public class vOnDeadTrigger : MonoBehaviour
         }
     }
 
+    void OnDisable()
+    {
+        var d = GetComponent<vCharacter>();
+        if (d)
+        {
+            d.onDead.RemoveListener(OnDeadHandle);
+        }
+    }
+
     public void OnDeadHandle(GameObject target)
     {
         // Listeners get no arguments; the dead target is dropped.

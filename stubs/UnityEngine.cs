@@ -218,8 +218,20 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        public bool enabled = true;
+        bool isEnabled = true;
         public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
+
+        /// <summary>Turning a woken script on or off calls its OnEnable or OnDisable.</summary>
+        public bool enabled
+        {
+            get => isEnabled;
+            set
+            {
+                if (value != isEnabled && this is MonoBehaviour { awake: true } script && gameObject.activeInHierarchy)
+                    script.Call(value ? "OnEnable" : "OnDisable");
+                isEnabled = value;
+            }
+        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -395,6 +407,7 @@ namespace UnityEngine.Events
     {
         Action<T> listeners;
         public void AddListener(Action<T> call) => listeners += call;
+        public void RemoveListener(Action<T> call) => listeners -= call;
         public void Invoke(T value) => listeners?.Invoke(value);
     }
 }

@@ -247,7 +247,13 @@ public class JobTests
         Assert.Same(Get<ArrowLookAt>("PlayerArrow"), Manager.arrow);
         Assert.Same(Find("Enemies").transform, Manager.arrow.target);
 
+        var trigger = Get<vOnDeadTrigger>("Enemy1");
+        int deaths = 0;
+        trigger.OnDead.AddListener(() => deaths++);
+        trigger.enabled = false;
+        trigger.enabled = true;
         Do("kill Enemy1", "wait 1.1");
+        Assert.Equal(1, deaths);
         Assert.Equal(2, Manager.currentObjective);
         Do("kill Enemy2", "wait 1.1");
         Assert.Equal(3, Manager.currentObjective);
