@@ -27,8 +27,7 @@ public class MainMenu : MonoBehaviour
             ConsoliAds.Instance.ShowInterstitial(0);
             ConsoliAds.Instance.ShowBanner(0);
         }
-        // -1 is SleepTimeout.NeverSleep, which keeps the screen on.
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
     }
     void FixedUpdate()
     {

@@ -329,6 +329,11 @@ namespace UnityEngine
         public static int sleepTimeout;
     }
 
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+    }
+
     public enum RuntimePlatform { Android, WindowsEditor }
 
     public static class Application
