@@ -1,9 +1,6 @@
 using UnityEngine;
 using Invector;
 using UnityEngine.Events;
-using UnityEngine.UI;
-using UnityEngine.Advertisements;
-using sIO = System.IO;
 
 public class vOnDeadTrigger : MonoBehaviour
 {
@@ -12,20 +9,20 @@ public class vOnDeadTrigger : MonoBehaviour
 
     void OnEnable()
     {
-        var d = GetComponent<vCharacter>();
+        var character = GetComponent<vCharacter>();
         // Without a vCharacter on this GameObject, OnDead never fires.
-        if (d)
+        if (character)
         {
-            d.onDead.AddListener(OnDeadHandle);
+            character.onDead.AddListener(OnDeadHandle);
         }
     }
 
     void OnDisable()
     {
-        var d = GetComponent<vCharacter>();
-        if (d)
+        var character = GetComponent<vCharacter>();
+        if (character)
         {
-            d.onDead.RemoveListener(OnDeadHandle);
+            character.onDead.RemoveListener(OnDeadHandle);
         }
     }
 

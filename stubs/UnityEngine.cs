@@ -441,9 +441,3 @@ namespace UnityEngine.UI
         public float value;
     }
 }
-
-namespace UnityEngine.Advertisements
-{
-    // Empty: src/ only names the namespace.
-    class Advertisement { }
-}
