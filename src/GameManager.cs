@@ -44,7 +44,7 @@ public class GameManager : MonoBehaviour {
 	LevelStats levelStats;
 	string levelInstruction;
 	Coroutine typerRef;
-	GameObject animatonObject;
+	GameObject animationObject;
 
 	Invector.CharacterController.vThirdPersonController pc;
 	public int carNumb;
@@ -70,7 +70,7 @@ public class GameManager : MonoBehaviour {
 		objectives = levelStats.levelObjectives;
 		levelTime = levelStats.levelTime;
 		instructionText.text = levelStats.levelInstruction;
-		animatonObject = levelStats.animationObject;
+		animationObject = levelStats.animationObject;
 		levelInstruction = levelStats.levelInstruction;
 	
 		player.position = levelStats.playerPos.position;
@@ -254,9 +254,9 @@ public class GameManager : MonoBehaviour {
 		instructionText.text = string.Empty;
 
 		yield return new WaitForSeconds (0.02f);
-		foreach (char characters in instruction)
+		foreach (char character in instruction)
 		{
-			instructionText.text += characters;
+			instructionText.text += character;
 			yield return new WaitForSeconds (0.04f);
 		}
 

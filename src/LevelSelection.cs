@@ -91,7 +91,7 @@ public class LevelSelection : MonoBehaviour
                     if (callOnce)
                     {
                         callOnce = false;
-                        HideNavtiveAdd();
+                        HideNativeAd();
                     }
 
                 }
@@ -107,7 +107,7 @@ public class LevelSelection : MonoBehaviour
     /// <summary>
     /// Hides the native ad shown during loading, then lets the loaded scene activate.
     /// </summary>
-    void HideNavtiveAdd()
+    void HideNativeAd()
     {
 
 
