@@ -17,6 +17,6 @@ public class CarSound : MonoBehaviour
     void Update()
     {
         // Pitch rises linearly with speed: 0.6 at rest, 1.1 at 45, 1.6 at 90.
-        carAudio.pitch = 0.6f + rcc.speed * 1 / 90f;
+        carAudio.pitch = 0.6f + rcc.speed / 90f;
     }
 }

@@ -130,15 +130,15 @@ public class LevelSelection : MonoBehaviour
         if (flipFlop)
         {
             flipFlop = false;
-            pannel1.gameObject.SetActive(false);
-            pannel2.gameObject.SetActive(true);
+            pannel1.SetActive(false);
+            pannel2.SetActive(true);
             switchbutton.localScale=new Vector3(-1.4f, 1.4f, 1.4f);
         }
         else
         {
             flipFlop = true;
-            pannel1.gameObject.SetActive(true);
-            pannel2.gameObject.SetActive(false);
+            pannel1.SetActive(true);
+            pannel2.SetActive(false);
             switchbutton.localScale = new Vector3(1.4f, 1.4f, 1.4f);
         }
 
