@@ -6,14 +6,14 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The jobs, played through the example's scenes and commands on the engine stand-in's frame loop.
+/// The game, played through the example's scenes and commands on the engine stand-in's frame loop.
 /// One class, so that the tests take the engine's shared state one at a time.
 /// </summary>
-public class JobTests
+public class GameTests
 {
     readonly StringWriter log = new StringWriter();
 
-    public JobTests()
+    public GameTests()
     {
         PlayerPrefs.DeleteAll();
         Time.timeScale = 1;
